@@ -44,8 +44,11 @@ namespace PelleZo.Forms
             {
                 imgPath = openFile.FileName;
 
-                // IMAGE.FROMFILE KEEPS THE FILE LOCKED FOR AS LONG AS THE IMAGE IS ALIVE.
+                // IMAGE.FROMFILE KEEPS THE FILE LOCKED FOR AS LONG AS THE IMAGE IS ALIVE, SO THE
+                // IMAGE IT REPLACES IS DISPOSED ONCE THE NEW ONE HAS LOADED.
+                Image previous = img;
                 img = Image.FromFile(imgPath);
+                previous?.Dispose();
 
                 // IF THE IMAGE WIDHT AND HEIGHT IS BIGGER THAN 512x512
                 if (img.Width > 512 || img.Height > 512)
@@ -54,8 +57,11 @@ namespace PelleZo.Forms
                     // IMG IS STILL THE REJECTED IMAGE WHEN THIS RAISES TEXTCHANGED, SO
                     // WORKSHOPNAME IS SET TO "workshop name" BEFORE IMG IS CLEARED BELOW.
                     textBoxWorkshopName.Text = "workshop name";
-                    // CLEARING IMG LOCKS THE NAME BOX AND MAKES SHOWIMAGE EMPTY THE PREVIEW.
+                    // CLEARING IMG LOCKS THE NAME BOX AND MAKES SHOWIMAGE EMPTY THE PREVIEW. CLEARING
+                    // IMGPATH KEEPS THE REJECTED FILE FROM BEING UPLOADED.
+                    img.Dispose();
                     img = null;
+                    imgPath = null;
                     ShowImage(img);
                 }
 
@@ -64,9 +70,11 @@ namespace PelleZo.Forms
                 {
                     browseTextBoxWorkshop.Text = "Image resolution has a small size!    Must be 512x512";
                     // SAME ORDER AS THE TOO-LARGE CASE: THE NAME IS RESET WHILE IMG IS STILL SET,
-                    // THEN IMG IS CLEARED.
+                    // THEN IMG AND IMGPATH ARE CLEARED.
                     textBoxWorkshopName.Text = "workshop name";
+                    img.Dispose();
                     img = null;
+                    imgPath = null;
                     ShowImage(img);
                 }
                 else
@@ -137,19 +145,27 @@ namespace PelleZo.Forms
             // PROGRESS BAR
             ProgressBar(10);
 
-            // UPLOAD IMAGE TO STEAM WORKSHOP
-            Editor item = Editor.NewMicrotransactionFile
-                .ForAppId(252490)
-                .WithContent(imgPath)
-                .WithTitle(workshopName)
-                .WithDescription("Uploaded with PelleZo.example by Alex & Sam")
-                .WithPreviewFile(imgPath)
-                .WithTag("Skin")
-                .WithTag("Version3")
-                .WithPublicVisibility();
+            // IF BUILDING OR SUBMITTING THE ITEM THROWS, AS IT MAY WITH NO IMAGE, RESULT STAYS A FAILED UPLOAD
+            PublishResult result = default;
+            try
+            {
+                // UPLOAD IMAGE TO STEAM WORKSHOP
+                Editor item = Editor.NewMicrotransactionFile
+                    .ForAppId(252490)
+                    .WithContent(imgPath)
+                    .WithTitle(workshopName)
+                    .WithDescription("Uploaded with PelleZo.example by Alex & Sam")
+                    .WithPreviewFile(imgPath)
+                    .WithTag("Skin")
+                    .WithTag("Version3")
+                    .WithPublicVisibility();
 
-            // WAIT UNTIL IT FULLY UPLOADED
-            PublishResult result = await item.SubmitAsync();
+                // WAIT UNTIL IT FULLY UPLOADED
+                result = await item.SubmitAsync();
+            }
+            catch (Exception)
+            {
+            }
 
             // START PROGRESS
             ProgressBar(50);
@@ -175,8 +191,15 @@ namespace PelleZo.Forms
                 return;
             }
 
-            // GET WORKSHOP ID FROM STEAM WORKSHOP
-            Item? queryResult = await SteamUGC.QueryFileAsync(result.FileId);
+            // GET WORKSHOP ID FROM STEAM WORKSHOP. A QUERY THAT THROWS LEAVES IT WITHOUT A VALUE.
+            Item? queryResult = null;
+            try
+            {
+                queryResult = await SteamUGC.QueryFileAsync(result.FileId);
+            }
+            catch (Exception)
+            {
+            }
 
             // IF THE ITEM INFORMATION COULD NOT BE RETRIEVED
             if (!queryResult.HasValue)
@@ -197,8 +220,14 @@ namespace PelleZo.Forms
             string PublishedID = queryResult.Value.Id.ToString();
             textBoxWorkshopID.Text = PublishedID;
 
-            // OPEN WORKSHOP PAGE
-            Process.Start("https://steamcommunity.com/sharedfiles/filedetails/?id=" + PublishedID);
+            // OPEN WORKSHOP PAGE. WHERE NO PROGRAM CAN OPEN IT, THE ID STAYS SHOWN AND THE FORM STILL RESETS.
+            try
+            {
+                Process.Start("https://steamcommunity.com/sharedfiles/filedetails/?id=" + PublishedID);
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+            }
 
             // WAITS 2 SECONDS BEFORE RESET
             await Task.Delay(2000);

@@ -133,10 +133,20 @@ namespace PelleZo.Forms.Tests
             Assert.True(form.btnUpload.Enabled && form.btnBrowseWorkshop.Enabled && form.textBoxWorkshopName.Enabled);
             Assert.Equal(0, form.progressWorkshopBar.Value);
 
+            // A REJECTED IMAGE IS NOT UPLOADED
+            Browse(form, Image("Big", 600, 600));
+            form.btnUpload.PerformClick();
+            await Until(() => form.btnUpload.Text == "Upload has failed");
+            await Until(() => form.btnUpload.Text == "Upload");
+
             Browse(form, Image("YellowSkin", 512, 512));
             Assert.Equal(new[] { "app=252490", "type=Microtransaction", "title=YellowSkin",
                 "description=Uploaded with PelleZo.example by Alex & Sam", "tags=Skin,Version3", "visibility=Public" },
                 await Upload(form));
+
+            // THE FORM UNLOCKS AFTER A SUCCESS TOO, ALSO WHERE THE PAGE CANNOT BE OPENED
+            await Until(() => form.btnUpload.Text == "Upload");
+            Assert.True(form.btnUpload.Enabled && form.btnBrowseWorkshop.Enabled && form.textBoxWorkshopName.Enabled);
         });
     }
 }
