@@ -37,9 +37,7 @@ namespace PelleZo.Forms
             // THE FILTER ONLY LIMITS THE EXTENSION. THE 512x512 SIZE IS CHECKED AFTER LOADING.
             openFile.Filter = "PNG file 512x512|*.png";
 
-            DialogResult dialog = openFile.ShowDialog();
-
-            if (dialog == DialogResult.OK)
+            if (openFile.ShowDialog() == DialogResult.OK)
             {
                 imgPath = openFile.FileName;
 
@@ -82,7 +80,7 @@ namespace PelleZo.Forms
                     browseTextBoxWorkshop.Text = imgPath;
 
                     // KEEP ID 0
-                    textBoxWorkshopID.Text = 0.ToString();
+                    textBoxWorkshopID.Text = "0";
 
                     // SHOWS IMAGE
                     ShowImage(img);
